@@ -1,0 +1,54 @@
+using System.IO;
+using System.Net;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AreYouSureYoureSure : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+		// Hides the quit confirmation canvas whenever it is found active, so it stays hidden every
+		// frame.
+		GameObject areYouSure = null;
+		areYouSure = GameObject.Find("QuitGameCanvas");
+		if(areYouSure != null && areYouSure.activeSelf)
+		{
+			areYouSure.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Runs the logout request only when a session is stored; the request blocks until the response
+	/// arrives, and the quit happens after it either way.
+	/// </summary>
+	public void YESIMSURE(){
+        if (PlayerPrefs.GetString("Session") != string.Empty){
+            string url = "http://203.0.113.10:4200/app/account/logout?";
+
+            url += "Session=" + PlayerPrefs.GetString("Session");
+            url += "&Token=" + PlayerPrefs.GetString("Token");
+
+            WebRequest req = WebRequest.Create(url);
+            req.Credentials = CredentialCache.DefaultCredentials;
+
+            // The response is closed straight away; only the round trip matters, its body is never
+            // read.
+            WebResponse respA = req.GetResponse();
+            respA.Close();
+        }
+
+        Application.Quit();
+	}
+
+	public void NONONOSTOP(){
+        // Destroys the parent object one tenth of a second later rather than this frame.
+        Destroy(transform.parent.gameObject, 0.1f);
+	}
+}

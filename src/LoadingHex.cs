@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class LoadingHex : MonoBehaviour {
+
+    private bool spinning;
+
+	// Use this for initialization
+	void Start () {
+        spinning = false;
+	}
+
+    // Update is called once per frame
+    void Update() {
+        if (spinning == false)
+        {
+            if (this.transform.rotation.eulerAngles.z != 0)
+            {
+                this.transform.Rotate(new Vector3(0, 0, -2.0f));
+            }
+        } else
+        {
+            this.transform.Rotate(new Vector3(0, 0, -2.0f));
+        }
+	}
+
+    public void StartLoading()
+    {
+        spinning = true;
+    }
+
+    public void StopLoading()
+    {
+        spinning = false;
+    }
+}
