@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class AreYouSureYoureSure : MonoBehaviour {
+	public string root = "http://203.0.113.10:4200/app";
 
 	// Use this for initialization
 	void Start () {
@@ -30,7 +31,7 @@ public class AreYouSureYoureSure : MonoBehaviour {
 	/// </summary>
 	public void YESIMSURE(){
         if (PlayerPrefs.GetString("Session") != string.Empty){
-            string url = "http://203.0.113.10:4200/app/account/logout?";
+            string url = root + "/account/logout?";
 
             url += "Session=" + PlayerPrefs.GetString("Session");
             url += "&Token=" + PlayerPrefs.GetString("Token");

@@ -7,7 +7,7 @@ using SimpleJSON;
 
 public class HexakisClient : MonoBehaviour {
 private int MMR;
-private string root = "http://203.0.113.10:4200/WizPok";
+public string root = "http://203.0.113.10:4200/WizPok";
 
 private string Token = string.Empty;
 private string Session = string.Empty;

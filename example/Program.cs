@@ -1,0 +1,98 @@
+// The start of the game: does the engine host's part. Registers the scenes, opens the intro, takes the
+// player's input as typed commands, one a line, and prints the screen on `show`.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        int i = Array.IndexOf(args, "--server");
+        Start(i >= 0 && i + 1 < args.Length ? args[i + 1] : "http://127.0.0.1:4200");
+        string line;
+        while (!Engine.quit && (line = Console.ReadLine()) != null)
+        {
+            Console.Write(Do(line));
+        }
+    }
+
+    public static void Start(string server)
+    {
+        Scenes.server = server.TrimEnd('/');
+        Scenes.Register();
+        Engine.quit = false;
+        Engine.Load("Intro");
+    }
+
+    // Plays one command and returns what it prints.
+    public static string Do(string line)
+    {
+        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string name = words.Length > 1 ? words[1] : string.Empty;
+        switch (words.Length > 0 ? words[0] : string.Empty)
+        {
+            case "click":
+                string said = "no button " + name + "\n";
+                Engine.Frame(() =>
+                {
+                    Button button = Shown(name)?.GetComponent<Button>();
+                    if (button == null) return;
+                    said = string.Empty;
+                    foreach (IPointerEnterHandler handler in button.gameObject.GetComponents<IPointerEnterHandler>())
+                    {
+                        handler.OnPointerEnter(new PointerEventData());
+                    }
+                    button.onClick.Invoke();
+                });
+                return said;
+            case "type":
+                InputField field = Shown(name)?.GetComponent<InputField>();
+                if (field == null) return "no field " + name + "\n";
+                field.text = words.Length > 2 ? words[2] : string.Empty;
+                return string.Empty;
+            case "key":
+                KeyCode key = Key(name);
+                bool held = Input.GetKey(key);
+                Input.Press(key);
+                Engine.Frame();
+                if (!held) Input.Release(key);
+                return string.Empty;
+            case "hold":
+                Input.Press(Key(name));
+                return string.Empty;
+            case "release":
+                Input.Release(Key(name));
+                return string.Empty;
+            case "mouse":
+                string[] at = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                Input.mousePosition = new Vector3(float.Parse(at[1], CultureInfo.InvariantCulture), float.Parse(at[2], CultureInfo.InvariantCulture), 0);
+                return string.Empty;
+            case "wait":
+                for (int n = int.Parse(name); n > 0 && !Engine.quit; n--) Engine.Frame();
+                return string.Empty;
+            case "show":
+                return Engine.Show();
+            case "quit":
+                Application.Quit();
+                return string.Empty;
+            default:
+                return "commands: click NAME, type NAME TEXT, key KEY, hold KEY, release KEY, mouse X Y, wait N, show, quit\n";
+        }
+    }
+
+    static KeyCode Key(string name) { return Enum.Parse<KeyCode>(name, true); }
+
+    // An active object of that name that no disabled canvas hides.
+    static GameObject Shown(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        for (Transform t = go?.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponent<Canvas>()?.enabled == false) return null;
+        }
+        return go;
+    }
+}
