@@ -72,7 +72,8 @@ public static class Scenes
 
     static HexakisClient Client(GameObject eventSystem)
     {
-        HexakisClient client = Client(eventSystem);
+        HexakisClient client = eventSystem.AddComponent<HexakisClient>();
+        client.root = server + "/WizPok";
         return client;
     }
 

@@ -142,14 +142,15 @@ public class CardManagerMinigame : MonoBehaviour {
 */
     public void DiscardCard(GameObject card) {
         CardIdentity script = card.GetComponent<CardIdentity>();
-        // Turns the card face down here; the flip animation adds nothing when a card turns away.
+        // Turns the card face down here; the flip animation adds nothing when a card turns away, and only
+        // a face-up card was counted, so only its value is taken off.
         if (script.faceUp)
         {
             script.ToggleFace();
+            print("removing value");
+            //Sends the value of the card to the minigame Manager to be subtracted from the score
+            AddValue((int)script.mySuit, -script.value);
         }
-        print("removing value");
-        //Sends the value of the card to the minigame Manager to be subtracted from the score
-        AddValue((int)script.mySuit, -script.value);
         script.SetTargetPos(DiscardObj.transform.position);
     }
 /*

@@ -160,11 +160,11 @@ namespace UnityEngine
         public static string Show()
         {
             var screen = new StringBuilder("[" + scene + "]\n");
-            foreach (GameObject root in objects.Where(o => o.transform.parent == null)) Show(root, screen);
+            foreach (GameObject root in objects.Where(o => o.transform.parent == null)) Show(root, screen, string.Empty);
             return screen.ToString();
         }
 
-        static void Show(GameObject o, StringBuilder screen)
+        static void Show(GameObject o, StringBuilder screen, string indent)
         {
             if (!o.activeSelf || o.GetComponent<Canvas>()?.enabled == false) return;
             var shown = new List<string>();
@@ -175,16 +175,18 @@ namespace UnityEngine
             TextMesh mesh = o.GetComponent<TextMesh>();
             if (mesh != null) shown.Add("\"" + mesh.text + "\"");
             Image image = o.GetComponent<Image>();
-            if (image != null && image.enabled) shown.Add((o.GetComponent<Button>() != null ? "button " : "image " + image.sprite?.name + " ") + Name(image.color));
+            float spin = o.transform.rotation.eulerAngles.z;
+            if (image != null && image.enabled) shown.Add((o.GetComponent<Button>() != null ? "button " : "image " + image.sprite?.name + " ") + Name(image.color) + (spin != 0 ? $" turned {spin}" : string.Empty));
             SpriteRenderer sprite = o.GetComponent<SpriteRenderer>();
             float turn = o.transform.rotation.eulerAngles.y;
             bool away = turn > 90 && turn < 270;
-            if (sprite != null) shown.Add("sprite " + sprite.sprite?.name + " " + Name(sprite.color) + (away ? " face down" : " face up") + $" at ({o.transform.position.x:0.#}, {o.transform.position.y:0.#})");
+            Vector3 at = o.transform.position;
+            if (sprite != null) shown.Add("sprite " + sprite.sprite?.name + " " + Name(sprite.color) + (indent.Length > 0 ? string.Empty : (away ? " face down" : " face up") + $" size {o.transform.localScale.x:0.##} at ({at.x:0.#;-0.#;0}, {at.y:0.#;-0.#;0})"));
             AudioSource audio = o.GetComponent<AudioSource>();
             if (audio != null && audio.isPlaying) shown.Add("playing " + audio.clip?.name);
-            if (shown.Count > 0) screen.Append(o.name + ": " + string.Join("; ", shown) + "\n");
+            if (shown.Count > 0) screen.Append(indent + o.name + ": " + string.Join("; ", shown) + "\n");
             if (sprite != null && away) return;
-            foreach (Transform child in o.transform.children) Show(child.gameObject, screen);
+            foreach (Transform child in o.transform.children) Show(child.gameObject, screen, indent + "  ");
         }
 
         static string Name(Color c)
