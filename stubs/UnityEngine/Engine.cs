@@ -69,7 +69,7 @@ namespace UnityEngine
             Input.down.Clear();
         }
 
-        public static void Send(string message, params object[] args)
+        internal static void Send(string message, params object[] args)
         {
             foreach (MonoBehaviour b in Live()) Send(b, message, args);
         }
