@@ -67,8 +67,7 @@ public static class Program
                 Input.Release(Key(name));
                 return string.Empty;
             case "mouse":
-                string[] at = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                Input.mousePosition = new Vector3(float.Parse(at[1], CultureInfo.InvariantCulture), float.Parse(at[2], CultureInfo.InvariantCulture), 0);
+                Input.mousePosition = new Vector3(float.Parse(name, CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
                 return string.Empty;
             case "wait":
                 for (int n = int.Parse(name); n > 0 && !Engine.quit; n--) Engine.Frame();

@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            var source = (GameObject)original;
             var map = new Dictionary<object, object>();
             GameObject copy = Copy(source, null, map);
             copy.name = source.name + "(Clone)";
@@ -46,15 +46,14 @@ namespace UnityEngine
                     CopyFields(pair.Key, pair.Value, map);
                 }
             }
-            return original is GameObject ? copy : (Object)map[original];
+            return copy;
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object copy = Instantiate(original);
-            GameObject go = copy as GameObject ?? ((Component)copy).gameObject;
-            go.transform.position = position;
-            go.transform.rotation = rotation;
+            var copy = (GameObject)Instantiate(original);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             return copy;
         }
 
