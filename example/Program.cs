@@ -32,6 +32,7 @@ public static class Program
     {
         string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         string name = words.Length > 1 ? words[1] : string.Empty;
+        bool known = Enum.TryParse(name, true, out KeyCode key);
         switch (words.Length > 0 ? words[0] : string.Empty)
         {
             case "click":
@@ -54,35 +55,36 @@ public static class Program
                 field.text = words.Length > 2 ? words[2] : string.Empty;
                 return string.Empty;
             case "key":
-                KeyCode key = Key(name);
+                if (!known) break;
                 bool held = Input.GetKey(key);
                 Input.Press(key);
                 Engine.Frame();
                 if (!held) Input.Release(key);
                 return string.Empty;
             case "hold":
-                Input.Press(Key(name));
+                if (!known) break;
+                Input.Press(key);
                 return string.Empty;
             case "release":
-                Input.Release(Key(name));
+                if (!known) break;
+                Input.Release(key);
                 return string.Empty;
             case "mouse":
-                Input.mousePosition = new Vector3(float.Parse(name, CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
+                if (words.Length < 3 || !float.TryParse(name, CultureInfo.InvariantCulture, out float x) || !float.TryParse(words[2], CultureInfo.InvariantCulture, out float y)) break;
+                Input.mousePosition = new Vector3(x, y, 0);
                 return string.Empty;
             case "wait":
-                for (int n = int.Parse(name); n > 0 && !Engine.quit; n--) Engine.Frame();
+                if (!int.TryParse(name, out int frames)) break;
+                for (int n = frames; n > 0 && !Engine.quit; n--) Engine.Frame();
                 return string.Empty;
             case "show":
                 return Engine.Show();
             case "quit":
                 Application.Quit();
                 return string.Empty;
-            default:
-                return "commands: click NAME, type NAME TEXT, key KEY, hold KEY, release KEY, mouse X Y, wait N, show, quit\n";
         }
+        return "commands: click NAME, type NAME TEXT, key KEY, hold KEY, release KEY, mouse X Y, wait N, show, quit\n";
     }
-
-    static KeyCode Key(string name) { return Enum.Parse<KeyCode>(name, true); }
 
     // An active object of that name that no disabled canvas hides.
     static GameObject Shown(string name)
