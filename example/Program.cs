@@ -1,7 +1,9 @@
 // The start of the game: does the engine host's part. Registers the scenes, opens the intro, takes the
 // player's input as typed commands, one a line, and prints the screen on `show`.
 using System;
+using System.Collections.Concurrent;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -12,10 +14,18 @@ public static class Program
     {
         int i = Array.IndexOf(args, "--server");
         Start(i >= 0 && i + 1 < args.Length ? args[i + 1] : "http://127.0.0.1:4200");
-        string line;
-        while (!Engine.quit && (line = Console.ReadLine()) != null)
+        // As in the engine, frames go on at 60 a second while the player types: the game keeps asking
+        // the server, whose ping is the match's heartbeat. A command plays between two frames.
+        var lines = new BlockingCollection<string>();
+        new Thread(() =>
         {
-            Console.Write(Do(line));
+            for (string read; (read = Console.ReadLine()) != null;) lines.Add(read);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+        while (!Engine.quit && !lines.IsCompleted)
+        {
+            if (lines.TryTake(out string line, 1000 / 60)) Console.Write(Do(line));
+            else Engine.Frame();
         }
     }
 

@@ -212,6 +212,22 @@ public class OnlineTests
         Assert.Contains("MenuText: \"Forfeit Match?\"", Do("show"));
         Do("click MainMenuButton", "wait 1");
         Assert.Equal("Main Menu", Scene);
+
+        game = Match();
+        HexakisServer.Server.Silence = System.TimeSpan.FromSeconds(1);
+        try
+        {
+            Do("click MainMenuButton", "click MainMenuButton", "wait 1");
+            Assert.False(Call("game/ping?" + game).GetProperty("Disconnected").GetBoolean());
+            System.Threading.Thread.Sleep(1500);
+            Assert.True(Call("game/ping?" + game).GetProperty("Disconnected").GetBoolean());
+            Assert.Equal(Data("account/info?" + game).GetProperty("Username").GetString(), Data("game/endgame?" + game).GetProperty("Winner").GetString());
+            Assert.Equal(1020, Data("account/info?" + game).GetProperty("MMR").GetInt32());
+        }
+        finally
+        {
+            HexakisServer.Server.Silence = System.TimeSpan.FromSeconds(10);
+        }
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the game's HTTP server: not the real server, only what HexakisClient and
 // AreYouSureYoureSure ask of it, on 127.0.0.1 only, with its state in memory. The winner rule is this
 // stand-in's own: the higher total of ranks in hand wins, a tie goes to the player who queued first,
-// and a player who left loses.
+// and a player who left loses. A player leaves by forfeit or logout, or by silence: every request about
+// a running game marks its player as heard from, and a player not heard from for Silence counts as left.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +31,7 @@ namespace HexakisServer
         public bool[] Discarded = new bool[2], LastDiscarded = new bool[2];
         public List<int[]> Community = new List<int[]>();
         public int Left = -1;
+        public DateTime[] Heard = { DateTime.UtcNow, DateTime.UtcNow };
         public Account Winner;
 
         public int[] Draw()
@@ -46,6 +48,7 @@ namespace HexakisServer
         readonly Dictionary<string, Game> games = new Dictionary<string, Game>();
         readonly List<Account> queue = new List<Account>();
         readonly Random random = new Random();
+        public static TimeSpan Silence = TimeSpan.FromSeconds(10);
 
         public static void Main(string[] args)
         {
@@ -140,6 +143,11 @@ namespace HexakisServer
             }
             if (!games.TryGetValue(Arg("GameId"), out Game game) || !game.Players.Contains(me)) return Fail("game");
             int p = Array.IndexOf(game.Players, me), o = 1 - p;
+            if (game.Winner == null)
+            {
+                game.Heard[p] = DateTime.UtcNow;
+                if (game.Left < 0 && game.Heard[p] - game.Heard[o] > Silence) game.Left = o;
+            }
             Account opponent = game.Players[o];
             switch (path)
             {
