@@ -214,6 +214,7 @@ public class OnlineTests
         Assert.Equal("Main Menu", Scene);
 
         game = Match();
+        System.TimeSpan silence = HexakisServer.Server.Silence;
         HexakisServer.Server.Silence = System.TimeSpan.FromSeconds(1);
         try
         {
@@ -226,7 +227,7 @@ public class OnlineTests
         }
         finally
         {
-            HexakisServer.Server.Silence = System.TimeSpan.FromSeconds(10);
+            HexakisServer.Server.Silence = silence;
         }
     }
 
