@@ -27,22 +27,33 @@ public class AreYouSureYoureSure : MonoBehaviour {
 
 	/// <summary>
 	/// Runs the logout request only when a session is stored; the request blocks until the response
-	/// arrives, and the quit happens after it either way.
+	/// arrives, and the quit happens after it either way, even when the server can't be reached.
 	/// </summary>
 	public void YESIMSURE(){
         if (PlayerPrefs.GetString("Session") != string.Empty){
-            string url = root + "/account/logout?";
+            string url = root + "/account/logout";
 
-            url += "Session=" + PlayerPrefs.GetString("Session");
-            url += "&Token=" + PlayerPrefs.GetString("Token");
+            // The session and token go in the request's body, not its address.
+            string form = "Session=" + PlayerPrefs.GetString("Session");
+            form += "&Token=" + PlayerPrefs.GetString("Token");
 
             WebRequest req = WebRequest.Create(url);
             req.Credentials = CredentialCache.DefaultCredentials;
+            req.Method = "POST";
+            req.ContentType = "application/x-www-form-urlencoded";
+            byte[] body = Encoding.UTF8.GetBytes(form);
 
-            // The response is closed straight away; only the round trip matters, its body is never
-            // read.
-            WebResponse respA = req.GetResponse();
-            respA.Close();
+            try {
+                Stream reqStream = req.GetRequestStream();
+                reqStream.Write(body, 0, body.Length);
+                reqStream.Close();
+
+                // The response is closed straight away; only the round trip matters, its body is never
+                // read.
+                WebResponse respA = req.GetResponse();
+                respA.Close();
+            } catch (WebException) {
+            }
         }
 
         Application.Quit();

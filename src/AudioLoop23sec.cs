@@ -20,11 +20,12 @@ public class AudioLoop23sec : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        // Either mute flag stops playback; the position is saved first so unmuting resumes where
-        // it left off.
+        // Either mute flag stops playback; the position is saved first, while it still plays, so
+        // unmuting resumes where it left off.
         if (PlayerPrefs.GetInt("MuteMusic") == 1 || PlayerPrefs.GetInt("MuteSound") == 1)
         {
-            timekeep = source.time;
+            if (source.isPlaying)
+                timekeep = source.time;
             source.Stop();
             return;
         }

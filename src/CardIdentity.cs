@@ -91,15 +91,16 @@ public class CardIdentity : MonoBehaviour {
 
         }
 
-        // Velocity is set only while both x and y are more than 0.01 off target; it equals the
-        // remaining offset, so the card slows as it closes in.
-        if (Mathf.Abs(transform.position.x - targetPos.x) > 0.01)
+        // Velocity is set while x or y is more than 0.01 off target; it equals the remaining offset,
+        // so the card slows as it closes in, and it stops once both are within 0.01.
+        if (Mathf.Abs(transform.position.x - targetPos.x) > 0.01 || Mathf.Abs(transform.position.y - targetPos.y) > 0.01)
         {
-            if (Mathf.Abs(transform.position.y - targetPos.y) > 0.01)
-            {
-                Vector2 asdf = targetPos - (Vector2)transform.position;
-                rb2D.velocity = asdf;
-            }
+            Vector2 asdf = targetPos - (Vector2)transform.position;
+            rb2D.velocity = asdf;
+        }
+        else
+        {
+            rb2D.velocity = Vector2.zero;
         }
 	}
 

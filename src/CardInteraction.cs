@@ -55,26 +55,30 @@ public class CardInteraction : MonoBehaviour {
             if (hovered)
             {
 
-                // The hover sound is restarted every frame while the pointer stays over the card.
+                // The hover sound starts unless it is already playing, so it plays through while the
+                // pointer stays over the card.
                 if (PlayerPrefs.GetInt("MuteSound") == 0)
                 {
                     
                     
-                    if (gameObject.GetComponent<AudioSource>().isPlaying)
+                    if (gameObject.GetComponent<AudioSource>().clip != hoverSFX || !gameObject.GetComponent<AudioSource>().isPlaying)
                     {
-                        gameObject.GetComponent<AudioSource>().Stop();
+                        if (gameObject.GetComponent<AudioSource>().isPlaying)
+                        {
+                            gameObject.GetComponent<AudioSource>().Stop();
+                        }
+                        gameObject.GetComponent<AudioSource>().pitch = Random.Range(0.9f, 1.1f);
+                        gameObject.GetComponent<AudioSource>().clip = hoverSFX;
+                        gameObject.GetComponent<AudioSource>().Play();
                     }
-                    gameObject.GetComponent<AudioSource>().pitch = Random.Range(0.9f, 1.1f);
-                    gameObject.GetComponent<AudioSource>().clip = hoverSFX;
-                    gameObject.GetComponent<AudioSource>().Play();
                 }
                 else if(gameObject.GetComponent<AudioSource>().isPlaying){
                     gameObject.GetComponent<AudioSource>().Stop();
                 }
 
-                // Example: original 1 and scaleFactor 0.5 give a hover cap of 0.75 and a selected
+                // Example: original 1 and scaleFactor 0.5 give a hover cap of 1.25 and a selected
                 // cap of 1.5.
-                if (transform.localScale.x < (scaleFactor + originalSize.x) / 2)
+                if (transform.localScale.x < originalSize.x + scaleFactor / 2)
                 {
                     transform.localScale += new Vector3(0.02f, 0.02f, 0);
                 }

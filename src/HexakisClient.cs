@@ -84,8 +84,17 @@ void Update() {
 }
 
 private string WebReq(string reqStr) {
-    WebRequest req = WebRequest.Create(reqStr);
+    // The parameters after the '?' go in the request's body, so the password, session and token stay
+    // out of the address.
+    string[] parts = reqStr.Split(new char[] {'?'}, 2);
+    WebRequest req = WebRequest.Create(parts[0]);
     req.Credentials = CredentialCache.DefaultCredentials;
+    req.Method = "POST";
+    req.ContentType = "application/x-www-form-urlencoded";
+    byte[] body = System.Text.Encoding.UTF8.GetBytes(parts[1]);
+    Stream reqStream = req.GetRequestStream ();
+    reqStream.Write (body, 0, body.Length);
+    reqStream.Close ();
     WebResponse resp = req.GetResponse ();
     Stream stream = resp.GetResponseStream ();
     StreamReader sr = new StreamReader (stream);
@@ -98,8 +107,8 @@ private string WebReq(string reqStr) {
 
 public void CreateAccount(string username, string password) {
 	string request = root + "/account/create?";
-	request += "Username=" + username;
-	request += "&Password=" + password;
+	request += "Username=" + System.Uri.EscapeDataString(username);
+	request += "&Password=" + System.Uri.EscapeDataString(password);
 	string response = WebReq(request);
 
 	JSONNode node = JSON.Parse(response);
@@ -117,8 +126,8 @@ public void CreateAccount(string username, string password) {
 
 public void LogIn(string username, string password) {
 	string request = root + "/account/login?";
-	request += "Username=" + username;
-	request += "&Password=" + password;
+	request += "Username=" + System.Uri.EscapeDataString(username);
+	request += "&Password=" + System.Uri.EscapeDataString(password);
 	string response = WebReq(request);
 
 	JSONNode node = JSON.Parse(response);
@@ -145,7 +154,7 @@ public void LogIn(string username, string password) {
 
 public void GetInfo() {
 	string request = root + "/account/info?";
-	request += "Username=" + Username;
+	request += "Username=" + System.Uri.EscapeDataString(Username);
 	request += "&Session=" + Session;
 	request += "&Token=" + Token;
 	string response = WebReq(request);
@@ -251,7 +260,7 @@ public void GameGetHand() {
 		}
 	} else {
 		if (gameStruct.starthand == false) {
-			GameGetHand();
+			Invoke("GameGetHand", 1.0f); //Ask again a second later, on a later frame.
 		}
 	}
 }
@@ -354,6 +363,7 @@ public void GamePing() {
 		if (dc == true){
 			GameEndGame(); //If they have DCed, we call to end game.
 
+			DCText.GetComponent<Text>().text = "Your opponent has disconnected.";
 			DCText.SetActive(true);
 		}
 	} else {

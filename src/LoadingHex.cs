@@ -13,7 +13,8 @@ public class LoadingHex : MonoBehaviour {
     void Update() {
         if (spinning == false)
         {
-            if (this.transform.rotation.eulerAngles.z != 0)
+            // The angle read back may miss 0 by a little, so the hex stops within one degree of it.
+            if (this.transform.rotation.eulerAngles.z > 1.0f && this.transform.rotation.eulerAngles.z < 359.0f)
             {
                 this.transform.Rotate(new Vector3(0, 0, -2.0f));
             }

@@ -71,6 +71,11 @@ public class LoginScreenMinigame : MonoBehaviour {
                 errorText.GetComponent<Text>().color = Color.red;
             }
         }
+        else
+        {
+            errorText.GetComponent<Text>().text = "Username and Password must be between 8 and 20 characters!";
+            errorText.GetComponent<Text>().color = Color.red;
+        }
     }
 
     void StartGame()

@@ -60,10 +60,11 @@ public class PauseLogic : MonoBehaviour
                 GameObject.Find("Main Camera").GetComponent<AudioSource>().volume /= 3;
             }
         }else {
-            // Runs every frame while not paused, so the music volume keeps rising; AudioSource
-            // clamps volume to 1.
-            GameObject.Find("Main Camera").GetComponent<AudioSource>().volume *= 3;
-            PauseCanvas.enabled = false;
+            // The music is brought back up once, when the pause canvas goes away.
+            if (PauseCanvas.enabled){
+                GameObject.Find("Main Camera").GetComponent<AudioSource>().volume *= 3;
+                PauseCanvas.enabled = false;
+            }
         }
         // Refreshed every frame, so button colour and label follow PlayerPrefs even if changed
         // elsewhere. A key that was never set reads 0, which counts as unmuted.

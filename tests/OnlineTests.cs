@@ -43,7 +43,9 @@ public class OnlineTests
         Assert.Contains("ErrorText: \"Username/Password mismatch.\" red", Do("show"));
         Assert.NotEqual(0f, Find<Transform>("LoadingHex").rotation.eulerAngles.z);
 
-        Do("type Password password1", "click Login", "wait 1");
+        string log = Logged("type Password password1", "click Login", "wait 1");
+        Assert.Contains("/WizPok/account/login -> {\"Status\":\"success\"", log);
+        Assert.DoesNotContain("password1", log);
         Assert.Equal("Matchmaking", Scene);
         Assert.Equal(name, PlayerPrefs.GetString("Username"));
         Assert.Equal(1000, PlayerPrefs.GetInt("MMR"));
@@ -112,12 +114,20 @@ public class OnlineTests
         Find<AudioSource>("Main Camera").time = 23.99f;
         Do("wait 2");
         Assert.StartsWith("track", Find<AudioSource>("Main Camera").clip.name);
+
+        // A hand that the server refuses (no session is stored) is asked for again on a later frame:
+        // the frames go on, and the ping shows the disconnect.
+        Open("Minigame");
+        Do("wait 161");
+        Assert.Contains("DCText: \"You have disconnected.\"", Do("show"));
     }
 
     [Fact]
     public void ATurnHoversSelectsDiscardsOnceARoundPassesAndWaitsForTheOpponent()
     {
         string game = Match();
+        // The deck in line with the top row: those cards move straight along it.
+        GameObject.Find("Deck").transform.position = new Vector3(-8, 2, 0);
         Do("wait 200", "click Discard", "mouse -3 -4", "wait 5");
         GameObject first = Board.hand1;
         Assert.True(first.transform.localScale.x > 0.55f);
@@ -156,6 +166,7 @@ public class OnlineTests
         Assert.NotNull(Board.boardcard5);
         Do("wait 200");
         Assert.InRange(Board.hand1.transform.position.x, -2.7f, -2.3f);
+        Assert.InRange(Board.boardcard.transform.position.x, -2.55f, -2.45f);
         Assert.True(discarded == null);
     }
 
@@ -250,8 +261,17 @@ public class OnlineTests
     {
         LogIn();
         string session = Mine;
-        Do("quit", "wait 1", "click YESIMSURE");
+        string log = Logged("quit", "wait 1", "click YESIMSURE");
         Assert.True(Engine.quit);
         Assert.Equal("session", Reason(Call("account/info?" + session)));
+        Assert.Contains("/app/account/logout -> {\"Status\":\"success\"", log);
+        Assert.DoesNotContain(PlayerPrefs.GetString("Session"), log);
+
+        // With the server out of reach, the game quits all the same.
+        LogIn();
+        Do("quit", "wait 1");
+        Find<AreYouSureYoureSure>("QuitPrompt").root = "http://127.0.0.1:1/app";
+        Do("click YESIMSURE");
+        Assert.True(Engine.quit);
     }
 }

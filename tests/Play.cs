@@ -41,6 +41,24 @@ public static class Play
         return string.Concat(commands.Select(Program.Do));
     }
 
+    // Plays the commands and returns what the server stand-in logged meanwhile: each request's address
+    // and answer.
+    public static string Logged(params string[] commands)
+    {
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            Do(commands);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     public static string Scene { get { return SceneManager.GetActiveScene().name; } }
     public static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 

@@ -5,11 +5,14 @@
 // a running game marks its player as heard from, and a player not heard from for Silence counts as left.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using System.Web;
 
 namespace HexakisServer
 {
@@ -70,9 +73,12 @@ namespace HexakisServer
                 {
                     HttpListenerContext context = listener.GetContext();
                     string answer;
+                    // The parameters come in a form body, as the game sends them, or in the query.
+                    NameValueCollection q = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
+                    q.Add(context.Request.QueryString);
                     lock (server)
                     {
-                        answer = JsonSerializer.Serialize(server.Handle(context.Request.Url.AbsolutePath, context.Request.QueryString.AllKeys.Where(k => k != null).ToDictionary(k => k, k => context.Request.QueryString[k])));
+                        answer = JsonSerializer.Serialize(server.Handle(context.Request.Url.AbsolutePath, q.AllKeys.Where(k => k != null).ToDictionary(k => k, k => q[k])));
                     }
                     Console.WriteLine(context.Request.Url.PathAndQuery + " -> " + answer);
                     byte[] body = Encoding.UTF8.GetBytes(answer);

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static bool quit;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<(Object obj, float at)> destroys = new List<(Object, float)>();
+        internal static List<(MonoBehaviour b, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static float time;
         internal static string scene, pending;
         static readonly HashSet<Behaviour> started = new HashSet<Behaviour>();
@@ -26,6 +27,7 @@ namespace UnityEngine
             foreach (GameObject o in objects) o.destroyed = true;
             objects = new List<GameObject>();
             destroys.Clear();
+            invokes.Clear();
             touching.Clear();
             started.Clear();
             scene = name;
@@ -41,7 +43,7 @@ namespace UnityEngine
         }
 
         // One frame: Start where due, the host's input (as the engine's event system does it), Update,
-        // physics and triggers, audio, due destroys, a pending scene load.
+        // physics and triggers, audio, due destroys and invokes, a pending scene load.
         public static void Frame(Action input = null)
         {
             List<MonoBehaviour> live = Live();
@@ -64,6 +66,11 @@ namespace UnityEngine
             {
                 destroys.Remove(d);
                 Destroy(d.obj);
+            }
+            foreach (var i in invokes.Where(i => i.at <= time).ToList())
+            {
+                invokes.Remove(i);
+                if (!i.b.destroyed) Send(i.b, i.method);
             }
             if (pending != null) Load(pending);
             Input.down.Clear();

@@ -138,6 +138,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public static void print(object message) { Console.Error.WriteLine(message); }
+        public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Engine.time + time)); }
     }
 
     public sealed class GameObject : Object
