@@ -14,8 +14,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static bool quit;
         internal static List<GameObject> objects = new List<GameObject>();
-        internal static List<(Object obj, float at)> destroys = new List<(Object, float)>();
-        internal static List<(MonoBehaviour b, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
+        // What is due later, a delayed destroy or invoke, and the time it is due.
+        internal static List<(Action act, float at)> later = new List<(Action, float)>();
         internal static float time;
         internal static string scene, pending;
         static readonly HashSet<Behaviour> started = new HashSet<Behaviour>();
@@ -26,8 +26,7 @@ namespace UnityEngine
         {
             foreach (GameObject o in objects) o.destroyed = true;
             objects = new List<GameObject>();
-            destroys.Clear();
-            invokes.Clear();
+            later.Clear();
             touching.Clear();
             started.Clear();
             scene = name;
@@ -62,15 +61,10 @@ namespace UnityEngine
                 source.Advance();
             }
             time += Time.deltaTime;
-            foreach (var d in destroys.Where(d => d.at <= time).ToList())
+            foreach (var due in later.Where(l => l.at <= time).ToList())
             {
-                destroys.Remove(d);
-                Destroy(d.obj);
-            }
-            foreach (var i in invokes.Where(i => i.at <= time).ToList())
-            {
-                invokes.Remove(i);
-                if (!i.b.destroyed) Send(i.b, i.method);
+                later.Remove(due);
+                due.act();
             }
             if (pending != null) Load(pending);
             Input.down.Clear();
@@ -81,7 +75,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Live()) Send(b, message, args);
         }
 
-        static void Send(MonoBehaviour b, string message, params object[] args)
+        internal static void Send(MonoBehaviour b, string message, params object[] args)
         {
             MethodInfo m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null) Run(b.GetType().Name + "." + message, () => m.Invoke(b, args));
@@ -137,7 +131,7 @@ namespace UnityEngine
             foreach (MonoBehaviour m in b.gameObject.components.OfType<MonoBehaviour>().ToList()) if (!a.destroyed && !b.destroyed) Send(m, message, a);
         }
 
-        static void Destroy(Object obj)
+        internal static void Destroy(Object obj)
         {
             if (obj is GameObject go)
             {

@@ -24,7 +24,7 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Object o && this == o; }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static void Destroy(Object obj, float t = 0f) { Engine.destroys.Add((obj, Engine.time + t)); }
+        public static void Destroy(Object obj, float t = 0f) { Engine.later.Add((() => Engine.Destroy(obj), Engine.time + t)); }
 
         public static Object Instantiate(Object original)
         {
@@ -138,7 +138,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public static void print(object message) { Console.Error.WriteLine(message); }
-        public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Engine.time + time)); }
+        public void Invoke(string methodName, float time) { Engine.later.Add((() => { if (!destroyed) Engine.Send(this, methodName); }, Engine.time + time)); }
     }
 
     public sealed class GameObject : Object
