@@ -95,8 +95,7 @@ public class CardIdentity : MonoBehaviour {
         // so the card slows as it closes in, and it stops once both are within 0.01.
         if (Mathf.Abs(transform.position.x - targetPos.x) > 0.01 || Mathf.Abs(transform.position.y - targetPos.y) > 0.01)
         {
-            Vector2 asdf = targetPos - (Vector2)transform.position;
-            rb2D.velocity = asdf;
+            rb2D.velocity = targetPos - (Vector2)transform.position;
         }
         else
         {
