@@ -17,8 +17,7 @@ public class AreYouSureYoureSure : MonoBehaviour {
 	
 		// Hides the quit confirmation canvas whenever it is found active, so it stays hidden every
 		// frame.
-		GameObject areYouSure = null;
-		areYouSure = GameObject.Find("QuitGameCanvas");
+		GameObject areYouSure = GameObject.Find("QuitGameCanvas");
 		if(areYouSure != null && areYouSure.activeSelf)
 		{
 			areYouSure.SetActive(false);
@@ -50,8 +49,8 @@ public class AreYouSureYoureSure : MonoBehaviour {
 
                 // The response is closed straight away; only the round trip matters, its body is never
                 // read.
-                WebResponse respA = req.GetResponse();
-                respA.Close();
+                WebResponse resp = req.GetResponse();
+                resp.Close();
             } catch (WebException) {
             }
         }
