@@ -18,7 +18,7 @@ public class ButtonSFX : MonoBehaviour, IPointerEnterHandler{
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        ((IPointerEnterHandler)theButton).OnPointerEnter(eventData);
+        theButton.OnPointerEnter(eventData);
 
         if (PlayerPrefs.GetInt("MuteSound") == 0)
         {
