@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-// The jobs that need no server.
+// Menus and screens that need no server.
 public class MenuTests
 {
     [Fact]

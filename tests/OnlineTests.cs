@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// The jobs that go through the server stand-in.
+// Accounts, matchmaking and matches, through the server stand-in.
 public class OnlineTests
 {
     static string Reason(JsonElement answer) { return answer.GetProperty("Reason").GetString(); }
