@@ -243,8 +243,8 @@ public void GameGetHand() {
 
 	if (status == "success") {
 		if (gameStruct.starthand == false) {
-			int mmr2 = node["Data"]["OpponentMMR"].AsInt;
-			int avatar = (mmr2 - 1000) / 50 + 1;
+			int oppMMR = node["Data"]["OpponentMMR"].AsInt;
+			int avatar = (oppMMR - 1000) / 50 + 1;
 			if (avatar < 1) {
 				avatar = 1;
 			} else if (avatar > 6) {
