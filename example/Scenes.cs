@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     // The game server's base address, set from the --server option.
-    public static string server = "http://127.0.0.1:4200";
+    public static string server;
 
     public static void Register()
     {
@@ -174,8 +174,9 @@ public static class Scenes
     static void MainMenu()
     {
         GameObject camera = Common();
-        camera.AddComponent<CameraIntro>().focuspoint = Obj("FocusPoint", null, 0, 0);
-        camera.GetComponent<CameraIntro>().leftOffset = -3f;
+        CameraIntro intro = camera.AddComponent<CameraIntro>();
+        intro.focuspoint = Obj("FocusPoint");
+        intro.leftOffset = -3f;
         camera.transform.position = new Vector3(0, 0, -10);
         MainMenuLogic menu = Obj("MainMenuLogic").AddComponent<MainMenuLogic>();
         menu.Menu = Canvas("Menu", true);
