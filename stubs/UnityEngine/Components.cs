@@ -25,7 +25,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { return Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null); } }
+        public static Camera main { get { return Engine.Active().Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null); } }
 
         // Screen units are world units.
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }

@@ -94,7 +94,7 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<GameObject> Active() { return objects.Where(o => o.activeInHierarchy).ToList(); }
+        internal static IEnumerable<GameObject> Active() { return objects.Where(o => o.activeInHierarchy).ToList(); }
 
         static List<MonoBehaviour> Live()
         {
