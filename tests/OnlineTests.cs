@@ -87,7 +87,7 @@ public class OnlineTests
     [Fact]
     public void MatchStartShowsNamesAvatarsAndTheHandTurnedUpAndCounted()
     {
-        string game = Match();
+        Match();
         Assert.Contains("Wizard: playing deal", Do("show"));
         JsonElement mine = Data("game/gethand?" + Mine + "&GameId=" + PlayerPrefs.GetString("GameID"));
         string screen = Do("show");
